@@ -108,7 +108,6 @@ public class Player
         string colour = white ? "White" : "Black";
         int row = white ? 0 : 7;
         GameObject ball = Make ("Cube - " + colour, 3, row, -1);
-        ball.tag = "Ball";
         CubeController cuC = ball.AddComponent<CubeController> ();
         cuC.white = white;
         ball.AddComponent<CircleCollider2D> ().enabled = false;

@@ -190,9 +190,11 @@ public class GameController : MonoBehaviour
         if (whitesTurn) {
             // Expects each side's ball at index 0 of its array.
             whites[0].GetComponent<CubeController> ().HideMovingOptions ();
+            whites[0].GetComponent<CubeController> ().NotChosen ();
             whites[0].GetComponent<CubeController> ().SetThisLocation ((int) (whites[0].GetComponent<CubeController>().gameObject.transform.position.x), (int) (whites[0].GetComponent<CubeController>().gameObject.transform.position.y));
         } else {
             blacks[0].GetComponent<CubeController> ().HideMovingOptions ();
+            blacks[0].GetComponent<CubeController> ().NotChosen ();
             blacks[0].GetComponent<CubeController> ().SetThisLocation ((int) (blacks[0].GetComponent<CubeController> ().gameObject.transform.position.x), (int) (blacks[0].GetComponent<CubeController> ().gameObject.transform.position.y));
         }
 

@@ -83,7 +83,6 @@ public class MovingOptionsController : MonoBehaviour
     }
 
     private void UnChooseBall () {
-        // Takes the first object tagged Ball, which may not be this piece's ball.
-        GameObject.FindGameObjectWithTag("Ball").GetComponent<CubeController>().chosen = false;
+        cuC.chosen = false;
     }
 }

@@ -214,6 +214,26 @@ public class GameTests
         Assert.Equal (rectHeight, rect.height, 3);
     }
 
+    [Fact]
+    public void FirstClickOnTheBallAfterEndingATurnWithAPassShowsPassTargets () {
+        Play ("press start", "click 3 7", "click 5 7", "press finished", "click 3 0", "click 1 0", "press finished", "click 5 7");
+
+        Assert.Equal ("1,7 2,7 3,7 4,7", PassTargets);
+    }
+
+    /// <summary>
+    /// After a step each, the side to move clicks its ball, then its piece with no pass target, then its ball again.
+    /// </summary>
+    [Theory]
+    [InlineData ("click 1 0,click 2 2,click 3 7,click 0 5,click 3 7", "2,7 4,7 5,7")]
+    [InlineData ("click 1 0,click 0 2,click 2 7,click 4 6,click 3 0,click 0 2,click 3 0", "2,0 4,0 5,0")]
+    public void ClickOnAPieceUnchoosesItsOwnBall (string commands, string passTargets) {
+        Play ("press start", "click 1 7", "click 0 5");
+        Play (commands.Split (','));
+
+        Assert.Equal (passTargets, PassTargets);
+    }
+
     /// <summary>
     /// Each side's ball on (3,4), a piece of its own on the far end of a line, and the square between.
     /// </summary>

@@ -84,12 +84,6 @@ namespace UnityEngine
         public static GameObject Find (string name) {
             return Engine.objects.FirstOrDefault (obj => obj.name == name && obj.activeInHierarchy);
         }
-
-        public static GameObject FindGameObjectWithTag (string tag) {
-            return Engine.objects.FirstOrDefault (obj => obj.tag == tag && obj.activeInHierarchy);
-        }
-
-        public string tag;
     }
 
     public class Component : Object
