@@ -13,8 +13,6 @@ public class Player
     public GameController gC;
     public FieldController fC;
     public Camera camera;
-    public GameObject whiteBall;
-    public GameObject blackBall;
     public List<GameObject> ui;
     private Dictionary<string, (GameObject button, Action press)> buttons;
 
@@ -42,8 +40,8 @@ public class Player
         fC = Make ("Field", 0, 0, 0).AddComponent<FieldController> ();
         gC = Make ("GameController", 0, 0, 0).AddComponent<GameController> ();
         List<GameObject> movingOptions = new List<GameObject> ();
-        whiteBall = Side (true, movingOptions, out GameObject[] whites);
-        blackBall = Side (false, movingOptions, out GameObject[] blacks);
+        GameObject[] whites = Side (true, movingOptions);
+        GameObject[] blacks = Side (false, movingOptions);
         fC.whiteCircles = whites.Skip (1).ToArray ();
         fC.blackCircles = blacks.Skip (1).ToArray ();
         gC.whites = whites;
@@ -102,9 +100,9 @@ public class Player
 
     /// <summary>
     /// A side's ball and five pieces, each piece with its pass target and eight step targets.
-    /// Returns the ball; side holds the ball at index 0, then the pieces.
+    /// Returns the ball, then the pieces.
     /// </summary>
-    private GameObject Side (bool white, List<GameObject> movingOptions, out GameObject[] side) {
+    private GameObject[] Side (bool white, List<GameObject> movingOptions) {
         string colour = white ? "White" : "Black";
         int row = white ? 0 : 7;
         GameObject ball = Make ("Cube - " + colour, 3, row, -1);
@@ -135,8 +133,7 @@ public class Player
             movingOptions.AddRange (moC.movingOptions);
             cuC.circles[i] = circle;
         }
-        side = cuC.circles.Prepend (ball).ToArray ();
-        return ball;
+        return cuC.circles.Prepend (ball).ToArray ();
     }
 
     /// <summary>

@@ -128,22 +128,22 @@ public class GameTests
 
     [Fact]
     public void PassesChainUndoAndFinish () {
-        CubeController ball = player.blackBall.GetComponent<CubeController> ();
+        CubeController ball = gC.blacks[0].GetComponent<CubeController> ();
         Play ("press start", "click 3 7");
         Assert.Equal ("1,7 2,7 4,7 5,7", PassTargets);
 
         Play ("click 5 7");
-        Assert.Equal ("5,7", Square (player.blackBall));
+        Assert.Equal ("5,7", Square (gC.blacks[0]));
         Assert.Contains ("sound: Ball Move", output.ToString ());
         Assert.True (gC.cubeFinishedMovingButtonBlack.activeSelf);
         Assert.True (Unclickable (gC.blacks.Skip (1)));
-        Assert.True (Clickable (new[] { player.blackBall }));
+        Assert.True (Clickable (new[] { gC.blacks[0] }));
 
         Play ("click 5 7");
         Assert.Equal ("1,7 2,7 3,7 4,7", PassTargets);
 
         Play ("click 3 7");
-        Assert.Equal ("3,7", Square (player.blackBall));
+        Assert.Equal ("3,7", Square (gC.blacks[0]));
         Assert.False (gC.cubeFinishedMovingButtonBlack.activeSelf);
         Assert.True (Clickable (gC.blacks));
 
@@ -157,7 +157,7 @@ public class GameTests
     /// White's ball and a piece on (6,3), another piece on (6,7); black steps, white passes up column 6.
     /// </summary>
     private void WhitePassesToRowSeven () {
-        Move (player.whiteBall, 6, 3);
+        Move (gC.whites[0], 6, 3);
         Move (gC.whites[4], 6, 3);
         Move (gC.whites[5], 6, 7);
         Play ("press start", "click 1 7", "click 0 5", "click 6 3", "click 6 7");
@@ -176,7 +176,7 @@ public class GameTests
 
     [Fact]
     public void BlackBallOnRowZeroWins () {
-        Move (player.blackBall, 0, 3);
+        Move (gC.blacks[0], 0, 3);
         Move (gC.blacks[1], 0, 3);
         Move (gC.blacks[2], 0, 0);
         Play ("press start", "click 0 3", "click 0 0");
