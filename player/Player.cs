@@ -13,7 +13,7 @@ public class Player
     public GameController gC;
     public FieldController fC;
     public Camera camera;
-    public List<GameObject> ui;
+    private List<GameObject> ui;
     private Dictionary<string, (GameObject button, Action press)> buttons;
 
     /// <summary>
