@@ -205,10 +205,15 @@ public class GameController : MonoBehaviour
     }
 
     public void Win (bool isWhite) {
-        // Stopping gameStarted freezes collider switching but does not disable the colliders
-        // already on.
+        // Stopping gameStarted freezes collider switching, so every piece and ball is locked here.
         gameStarted = false;
         gameOver = true;
+        foreach (GameObject white in whites) {
+            white.GetComponent<Collider2D> ().enabled = false;
+        }
+        foreach (GameObject black in blacks) {
+            black.GetComponent<Collider2D> ().enabled = false;
+        }
         if (isWhite) {
             // Children 0 and 1 get the same text; 2 and 3 are shown for either winner.
             whoWon.transform.GetChild(0).GetComponent<Text>().text = "White Win!!!";

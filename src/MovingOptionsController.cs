@@ -23,20 +23,21 @@ public class MovingOptionsController : MonoBehaviour
     }
 
     private void OnMouseDown () {
+        // Read before every option is hidden below, so a second click can toggle them off.
+        bool checking = false;
+
+        foreach (GameObject option in movingOptions) {
+            if (option.activeSelf) {
+                checking = true;
+            }
+        }
+
         // Runs before the options-menu check, so an open menu still clears options and unchooses
         // the ball.
         gC.HideEveryMovingOptions();
         UnChooseBall();
 
         if (!gC.optionsMenu.activeSelf) {
-            bool checking = false;
-
-            foreach (GameObject option in movingOptions) {
-                if (option.activeSelf) {
-                    checking = true;
-                }
-            }
-
             // A piece without the ball and without a pass target toggles its step targets;
             // otherwise the click goes to the ball.
             if (ciC.HoldingCube() == false && ciC.ActiveCubeOption() == false) {

@@ -115,7 +115,11 @@ public class GameTests
         Play ("press start", "click 1 7");
         Assert.Equal ("0,5 2,5 3,6", StepTargets);
 
-        Play ("click 2 5");
+        Play ("click 1 7");
+        Assert.Equal ("", StepTargets);
+        Assert.True (gC.baseChosen);
+
+        Play ("click 1 7", "click 2 5");
         Assert.Equal ("2,5", Square (gC.blacks[1]));
         Assert.Equal (2, player.fC.squares[2, 5]);
         Assert.Equal (0, player.fC.squares[1, 7]);
