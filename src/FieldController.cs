@@ -24,25 +24,25 @@ public class FieldController : MonoBehaviour
     void InitiateField () {
         for (int i = 0; i < squares.GetLength(0); i++) {
             for (int j = 0; j < squares.GetLength(1); j++) {
-                bool hasBeenSet = true;
+                bool empty = true;
                 foreach (GameObject circle in whiteCircles) {
                     // Exact float match against grid indices, so pieces must start on whole-number
                     // positions.
                     if (circle.transform.position.x == i && circle.transform.position.y == j) {
                         squares[i, j] = 1;
-                        hasBeenSet = false;
+                        empty = false;
                     }
                 }
 
-                foreach (GameObject ball in blackCircles) {
-                    if (ball.transform.position.x == i && ball.transform.position.y == j) {
+                foreach (GameObject circle in blackCircles) {
+                    if (circle.transform.position.x == i && circle.transform.position.y == j) {
                         // Black is checked after white, so a square shared by both ends up 2.
                         squares[i, j] = 2;
-                        hasBeenSet = false;
+                        empty = false;
                     }
                 }
 
-                if (hasBeenSet) {
+                if (empty) {
                     squares[i, j] = 0;
                 }
             }
