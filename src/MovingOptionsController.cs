@@ -24,11 +24,11 @@ public class MovingOptionsController : MonoBehaviour
 
     private void OnMouseDown () {
         // Read before every option is hidden below, so a second click can toggle them off.
-        bool checking = false;
+        bool optionsShown = false;
 
         foreach (GameObject option in movingOptions) {
             if (option.activeSelf) {
-                checking = true;
+                optionsShown = true;
             }
         }
 
@@ -41,7 +41,7 @@ public class MovingOptionsController : MonoBehaviour
             // A piece without the ball and without a pass target toggles its step targets;
             // otherwise the click goes to the ball.
             if (ciC.HoldingCube() == false && ciC.ActiveCubeOption() == false) {
-                if (checking) {
+                if (optionsShown) {
                     HideMovingOptions ();
                     gC.baseChosen = true;
                 } else {
