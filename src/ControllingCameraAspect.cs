@@ -12,7 +12,7 @@ public class ControllingCameraAspect : MonoBehaviour
         float targetaspect = ( float ) 9 / 16;
 
         // determine the game window's current aspect ratio
-        float windowaspect = ( float ) Screen.width / ( float ) Screen.height;
+        float windowaspect = ( float ) Screen.width / Screen.height;
 
         // current viewport height should be scaled by this amount
         float scaleheight = windowaspect / targetaspect;

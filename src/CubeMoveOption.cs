@@ -28,11 +28,9 @@ public class CubeMoveOption : MonoBehaviour
             } else if (!transform.parent.GetComponent<CircleController> ().white && transform.position.y == 0) {
                 gC.Win (false);
             } else {
-                Vector2Int startLoc = cuC.GetStartingLocation ();
-
                 // Passing back to the start square undoes the move and re-enables the side's
                 // pieces.
-                if (startLoc.x == transform.position.x && cuC.GetStartingLocation ().y == transform.position.y) {
+                if (cuC.GetStartingLocation ().x == transform.position.x && cuC.GetStartingLocation ().y == transform.position.y) {
                     gC.cubeMoved = false;
                     gC.CubeReturnedToStartingLocation ();
                     cuC.NotChosen ();

@@ -100,7 +100,7 @@ public class GameController : MonoBehaviour
         // The credits button is gone after StartGame; Unity's null check on destroyed objects
         // skips it here.
         if (creditsButton) {
-            creditsButton.gameObject.SetActive(false);
+            creditsButton.SetActive(false);
         }
     }
 
@@ -191,11 +191,11 @@ public class GameController : MonoBehaviour
             // Expects each side's ball at index 0 of its array.
             whites[0].GetComponent<CubeController> ().HideMovingOptions ();
             whites[0].GetComponent<CubeController> ().NotChosen ();
-            whites[0].GetComponent<CubeController> ().SetThisLocation ((int) (whites[0].GetComponent<CubeController>().gameObject.transform.position.x), (int) (whites[0].GetComponent<CubeController>().gameObject.transform.position.y));
+            whites[0].GetComponent<CubeController> ().SetThisLocation ((int) whites[0].transform.position.x, (int) whites[0].transform.position.y);
         } else {
             blacks[0].GetComponent<CubeController> ().HideMovingOptions ();
             blacks[0].GetComponent<CubeController> ().NotChosen ();
-            blacks[0].GetComponent<CubeController> ().SetThisLocation ((int) (blacks[0].GetComponent<CubeController> ().gameObject.transform.position.x), (int) (blacks[0].GetComponent<CubeController> ().gameObject.transform.position.y));
+            blacks[0].GetComponent<CubeController> ().SetThisLocation ((int) blacks[0].transform.position.x, (int) blacks[0].transform.position.y);
         }
 
         whitesTurn = !whitesTurn;

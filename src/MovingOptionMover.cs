@@ -21,8 +21,8 @@ public class MovingOptionMover : MonoBehaviour
         if (!gC.optionsMenu.activeSelf) {
             // The board array is updated from the parent piece's old spot before the piece is
             // moved there.
-            fC.ChangeSquareValue((int)transform.parent.gameObject.transform.position.x, (int)transform.parent.gameObject.transform.position.y, (int)transform.position.x, (int)transform.position.y);
-            transform.parent.gameObject.transform.position = transform.position;
+            fC.ChangeSquareValue((int)transform.parent.position.x, (int)transform.parent.position.y, (int)transform.position.x, (int)transform.position.y);
+            transform.parent.position = transform.position;
             transform.parent.GetComponent<MovingOptionsController>().HideMovingOptions();
             // A step move ends the turn at once; only passes can be chained.
             gC.EndTurn();

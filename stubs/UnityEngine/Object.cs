@@ -45,7 +45,6 @@ namespace UnityEngine
             Engine.objects.Add (this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
 
         /// <summary>
